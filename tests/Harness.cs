@@ -43,7 +43,9 @@ namespace PowerTweaker2.Tests
 		}
 
 		/// <summary>
-		/// Shows the program's window on the given settings, read anew as at a new start.
+		/// Shows the program's window on the given settings, read anew as at a new start. The
+		/// program keeps its settings key open, and Mono then keeps that key as first read, so the
+		/// startup tests, whose program runs in a process of its own, use Settings alone.
 		/// </summary>
 		public static MainWindow Window(params string[] settings)
 		{
