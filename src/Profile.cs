@@ -45,7 +45,7 @@ namespace PowerTweaker2 {
 			// Each profile gets its own subkey, created here so the later OpenSubKey calls find
 			// it.
 			registryPath = Profiles.registryPathBase + @"\" + profileName;
-			Registry.CurrentUser.CreateSubKey(registryPath);
+			Registry.CurrentUser.CreateSubKey(registryPath).Close();
 		}
 		/// <summary>
 		/// The defaults are only used when the stored value is missing or not a number; the
@@ -55,7 +55,7 @@ namespace PowerTweaker2 {
 					 , int DefaultACBacklightTimeout, int DefaultBattBacklightTimeout) {
 			profileName = _profileName;
 			registryPath = Profiles.registryPathBase + @"\" + profileName;
-			Registry.CurrentUser.CreateSubKey(registryPath);
+			Registry.CurrentUser.CreateSubKey(registryPath).Close();
 			this.DefaultACSuspendTimeout = DefaultACSuspendTimeout;
 			this.DefaultBattSuspendTimeout = DefaultBattSuspendTimeout;
 			this.DefaultACBacklightTimeout = DefaultACBacklightTimeout;
@@ -150,7 +150,7 @@ namespace PowerTweaker2 {
 		public void Apply() {
 			// CreateSubKey makes sure the key exists, so the writable OpenSubKey that follows does
 			// not return null.
-			Registry.LocalMachine.CreateSubKey(RegkeyTimeouts);
+			Registry.LocalMachine.CreateSubKey(RegkeyTimeouts).Close();
 			RegistryKey timeoutKey = Registry.LocalMachine.OpenSubKey(RegkeyTimeouts, true);
 			timeoutKey.SetValue(RegkeyACSuspendTimeout, ACSuspendTimeout, RegistryValueKind.DWord);
 			// The Save copies are written only for positive timeouts, so setting a timeout to 0
@@ -166,7 +166,7 @@ namespace PowerTweaker2 {
 
 			// Backlight timeouts go under the current user, while suspend timeouts go under the
 			// local machine above.
-			Registry.CurrentUser.CreateSubKey(RegkeyBacklight);
+			Registry.CurrentUser.CreateSubKey(RegkeyBacklight).Close();
 			RegistryKey backlightKey = Registry.CurrentUser.OpenSubKey(RegkeyBacklight, true);
 			backlightKey.SetValue(RegkeyACBacklightTimeout, ACBacklightTimeout, RegistryValueKind.DWord);
 			backlightKey.SetValue(RegkeyBattBacklightTimeout, BattBacklightTimeout, RegistryValueKind.DWord);

@@ -43,9 +43,7 @@ namespace PowerTweaker2.Tests
 		}
 
 		/// <summary>
-		/// Shows the program's window on the given settings, read anew as at a new start. The
-		/// program keeps its settings key open, and Mono then keeps that key as first read, so the
-		/// startup tests, whose program runs in a process of its own, use Settings alone.
+		/// Shows the program's window on the given settings, read anew as at a new start.
 		/// </summary>
 		public static MainWindow Window(params string[] settings)
 		{

@@ -26,12 +26,19 @@ namespace PowerTweaker2.Tests
 		[Fact]
 		public void StartShowsTheActiveProfile()
 		{
-			using (var window = Window("ActiveProfile=3", @"Profile3\ACBacklightTimeout=600", @"Profile3\BattSuspendTimeout=3600"))
+			using (var window = Window("ActiveProfile=3", @"Profile3\ACBacklightTimeout=600", @"Profile3\BattSuspendTimeout=3600",
+				"StartupProfile=1", "StartupProfileDelay=0", @"Profile1\ACBacklightTimeout=45"))
 			{
 				Assert.Equal("Power Tweaker 2.0", window.Text);
 				for (int i = 0; i < 4; i++)
 					Assert.Equal(i == 3 ? Color.SkyBlue : Color.DimGray, Find<Button>(window, "buttonProfile" + i).BackColor);
 				Assert.Equal(new[] { 600, 300, 10, 3600 }, Shown(window));
+
+				// The program closes the keys it opens, so what a startup launch then saves is read
+				// here as it is, not as this process first read it.
+				RunAtStartup(line => true);
+				Assert.Equal("1", Value(Registry.CurrentUser, Base, "ActiveProfile"));
+				Assert.Equal("0", Value(Registry.CurrentUser, Base + @"\Profile1", "ACBacklightTimeout"));
 			}
 		}
 
