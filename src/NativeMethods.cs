@@ -10,7 +10,7 @@ namespace PowerTweaker2
     /// </summary>
     class NativeMethods
     {
-        const int SW_MINIMIZED = 6;
+        const int SW_MINIMIZE = 6;
         const int POWER_STATE_ON = 0x00010000 ;
         const int POWER_STATE_OFF = 0x00020000;
         const int POWER_STATE_SUSPEND = 0x00200000;
@@ -26,7 +26,7 @@ namespace PowerTweaker2
         public static void HideForm(Form form)
         {
             // Minimizes the window rather than closing it, so the form and its handle stay alive.
-            ShowWindow(form.Handle, SW_MINIMIZED);
+            ShowWindow(form.Handle, SW_MINIMIZE);
         }
 
         public static void ForcePowerOff()
