@@ -26,17 +26,17 @@ namespace PowerTweaker2 {
 		private System.Windows.Forms.Label labelBatt;
 		private System.Windows.Forms.Timer idleMinimizeTimer;
 		private System.Windows.Forms.MenuItem menuItemStartup;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem menuOptionsSeparator;
 		private System.Windows.Forms.MenuItem menuStartupProfileChooser;
 		private System.Windows.Forms.MenuItem menuStartupProfileX;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem menuStartupProfileSeparator;
 		private System.Windows.Forms.MenuItem menuStartupProfile0;
 		private System.Windows.Forms.MenuItem menuStartupProfile1;
 		private System.Windows.Forms.MenuItem menuStartupProfile2;
 		private System.Windows.Forms.MenuItem menuStartupProfile3;
 		private System.Windows.Forms.MenuItem menuStartupPoweroffChooser;
 		private System.Windows.Forms.MenuItem menuStartupPoweroff0;
-		private System.Windows.Forms.MenuItem menuItem10;
+		private System.Windows.Forms.MenuItem menuStartupPoweroffSeparator;
 		private System.Windows.Forms.MenuItem menuStartupPoweroff30;
 		private System.Windows.Forms.MenuItem menuStartupPoweroff60;
 		private System.Windows.Forms.MenuItem menuStartupPoweroff120;
@@ -70,20 +70,20 @@ namespace PowerTweaker2 {
       this.menuItemStartup = new System.Windows.Forms.MenuItem();
       this.menuStartupProfileChooser = new System.Windows.Forms.MenuItem();
       this.menuStartupProfileX = new System.Windows.Forms.MenuItem();
-      this.menuItem1 = new System.Windows.Forms.MenuItem();
+      this.menuStartupProfileSeparator = new System.Windows.Forms.MenuItem();
       this.menuStartupProfile0 = new System.Windows.Forms.MenuItem();
       this.menuStartupProfile1 = new System.Windows.Forms.MenuItem();
       this.menuStartupProfile2 = new System.Windows.Forms.MenuItem();
       this.menuStartupProfile3 = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroffChooser = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroff0 = new System.Windows.Forms.MenuItem();
-      this.menuItem10 = new System.Windows.Forms.MenuItem();
+      this.menuStartupPoweroffSeparator = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroff30 = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroff60 = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroff120 = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroff180 = new System.Windows.Forms.MenuItem();
       this.menuStartupPoweroff240 = new System.Windows.Forms.MenuItem();
-      this.menuItem2 = new System.Windows.Forms.MenuItem();
+      this.menuOptionsSeparator = new System.Windows.Forms.MenuItem();
       this.menuItemClose = new System.Windows.Forms.MenuItem();
       this.menuItemExit = new System.Windows.Forms.MenuItem();
       this.labelAC = new System.Windows.Forms.Label();
@@ -120,7 +120,7 @@ namespace PowerTweaker2 {
       this.menuMenuOptions.MenuItems.Add(this.menuStartupProfileChooser);
       this.menuMenuOptions.MenuItems.Add(this.menuStartupProfileDelay);
       this.menuMenuOptions.MenuItems.Add(this.menuStartupPoweroffChooser);
-      this.menuMenuOptions.MenuItems.Add(this.menuItem2);
+      this.menuMenuOptions.MenuItems.Add(this.menuOptionsSeparator);
       this.menuMenuOptions.MenuItems.Add(this.menuItemClose);
       this.menuMenuOptions.MenuItems.Add(this.menuItemExit);
       this.menuMenuOptions.Text = "Options";
@@ -130,11 +130,11 @@ namespace PowerTweaker2 {
       this.menuItemStartup.Text = "Run at startup";
       this.menuItemStartup.Click += new System.EventHandler(this.menuItemStartup_Click);
       // 
-      // menuStartupProfile
+      // menuStartupProfileChooser
       // 
       this.menuStartupProfileChooser.Enabled = false;
       this.menuStartupProfileChooser.MenuItems.Add(this.menuStartupProfileX);
-      this.menuStartupProfileChooser.MenuItems.Add(this.menuItem1);
+      this.menuStartupProfileChooser.MenuItems.Add(this.menuStartupProfileSeparator);
       this.menuStartupProfileChooser.MenuItems.Add(this.menuStartupProfile0);
       this.menuStartupProfileChooser.MenuItems.Add(this.menuStartupProfile1);
       this.menuStartupProfileChooser.MenuItems.Add(this.menuStartupProfile2);
@@ -146,9 +146,9 @@ namespace PowerTweaker2 {
       this.menuStartupProfileX.Text = "Leave as is";
       this.menuStartupProfileX.Click += new System.EventHandler(this.menuStartupProfileX_Click);
       // 
-      // menuItem1 (-)
+      // menuStartupProfileSeparator (-)
       // 
-      this.menuItem1.Text = "-";
+      this.menuStartupProfileSeparator.Text = "-";
       // 
       // menuStartupProfile0
       // 
@@ -174,7 +174,7 @@ namespace PowerTweaker2 {
       // 
       this.menuStartupPoweroffChooser.Enabled = false;
       this.menuStartupPoweroffChooser.MenuItems.Add(this.menuStartupPoweroff0);
-      this.menuStartupPoweroffChooser.MenuItems.Add(this.menuItem10);
+      this.menuStartupPoweroffChooser.MenuItems.Add(this.menuStartupPoweroffSeparator);
       this.menuStartupPoweroffChooser.MenuItems.Add(this.menuStartupPoweroff30);
       this.menuStartupPoweroffChooser.MenuItems.Add(this.menuStartupPoweroff60);
       this.menuStartupPoweroffChooser.MenuItems.Add(this.menuStartupPoweroff120);
@@ -187,9 +187,9 @@ namespace PowerTweaker2 {
       this.menuStartupPoweroff0.Text = "Never";
       this.menuStartupPoweroff0.Click += new System.EventHandler(this.menuStartupPoweroff0_Click);
       // 
-      // menuItem10 (-)
+      // menuStartupPoweroffSeparator (-)
       // 
-      this.menuItem10.Text = "-";
+      this.menuStartupPoweroffSeparator.Text = "-";
       // 
       // menuStartupPoweroff30
       // 
@@ -216,9 +216,9 @@ namespace PowerTweaker2 {
       this.menuStartupPoweroff240.Text = "After 4 minutes";
       this.menuStartupPoweroff240.Click += new System.EventHandler(this.menuStartupPoweroff240_Click);
       // 
-      // menuItem2 (-)
+      // menuOptionsSeparator (-)
       // 
-      this.menuItem2.Text = "-";
+      this.menuOptionsSeparator.Text = "-";
       // 
       // menuItemClose
       // 
