@@ -13,7 +13,7 @@ namespace PowerTweaker2
 		/// </summary>
 		static bool _runAtStartup = false;
 
-		static string StartUpFile = GetStartupFile();
+		static string StartupFile = GetStartupFile();
 		static string CommandLine = GetCommandLine();
  
 		/// <summary>
@@ -69,7 +69,7 @@ namespace PowerTweaker2
 
 		static bool CheckRunAtStartup()
 		{
-			return (File.Exists(StartUpFile));
+			return (File.Exists(StartupFile));
 		}
 
 		static bool EnableRunAtStartup()
@@ -78,7 +78,7 @@ namespace PowerTweaker2
 			// The shortcut text is prefixed with its own length and '#'. For example, the command
 			// \a.exe becomes 17#"\a.exe" -startup.
 			s = s.Length + "#" + s;
-			TextWriter tw = new StreamWriter(File.Create(StartUpFile));
+			TextWriter tw = new StreamWriter(File.Create(StartupFile));
 			tw.Write(s);
 			tw.Close();
 			// Reports whether the shortcut exists afterwards rather than assuming the write
@@ -88,8 +88,8 @@ namespace PowerTweaker2
 
 		static bool DisableRunAtStartup()
 		{
-			if (File.Exists(StartUpFile))
-				File.Delete(StartUpFile);
+			if (File.Exists(StartupFile))
+				File.Delete(StartupFile);
 			return (CheckRunAtStartup());
 		}
 	}
