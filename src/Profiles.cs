@@ -34,8 +34,7 @@ namespace PowerTweaker2
 		{
 			// Creating the key here lets the accessors' OpenSubKey calls find it, because this
 			// constructor runs before any static member uses the instance.
-			RegistryKey key = Registry.CurrentUser.CreateSubKey(registryPathBase);
-			key.Close();
+			Registry.CurrentUser.CreateSubKey(registryPathBase).Close();
 
 			profile[0] = new Profile("Profile0", 0, 0, 0, 0);
 			profile[1] = new Profile("Profile1", 0, 300, 300, 60);

@@ -63,8 +63,7 @@ namespace PowerTweaker2
 
 		static string GetCommandLine()
 		{
-			string location = Assembly.GetExecutingAssembly().GetName().CodeBase;
-			return location;
+			return Assembly.GetExecutingAssembly().GetName().CodeBase;
 		}
 
 		static bool CheckRunAtStartup()
