@@ -435,7 +435,7 @@ namespace PowerTweaker2 {
 		}
 
 		/// <summary>
-		/// Initializes the view to the current saved configuration: The active profile is set, as are the profile settigns.
+		/// Initializes the view to the current saved configuration: The active profile is set, as are the profile settings.
 		/// </summary>
 		private void InitializeConfiguration() {
 			// The selector is set before activeProfile is fetched, so the controls filled next
