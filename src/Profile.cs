@@ -148,10 +148,8 @@ namespace PowerTweaker2 {
 		/// Applies the profile settings to the device.
 		/// </summary>
 		public void Apply() {
-			// CreateSubKey makes sure the key exists, so the writable OpenSubKey that follows does
-			// not return null.
-			Registry.LocalMachine.CreateSubKey(RegkeyTimeouts).Close();
-			RegistryKey timeoutKey = Registry.LocalMachine.OpenSubKey(RegkeyTimeouts, true);
+			// CreateSubKey opens the key for writing, and creates it first when it is missing.
+			RegistryKey timeoutKey = Registry.LocalMachine.CreateSubKey(RegkeyTimeouts);
 			timeoutKey.SetValue(RegkeyACSuspendTimeout, ACSuspendTimeout, RegistryValueKind.DWord);
 			// The Save copies are written only for positive timeouts, so setting a timeout to 0
 			// leaves the last nonzero value there.
@@ -166,8 +164,7 @@ namespace PowerTweaker2 {
 
 			// Backlight timeouts go under the current user, while suspend timeouts go under the
 			// local machine above.
-			Registry.CurrentUser.CreateSubKey(RegkeyBacklight).Close();
-			RegistryKey backlightKey = Registry.CurrentUser.OpenSubKey(RegkeyBacklight, true);
+			RegistryKey backlightKey = Registry.CurrentUser.CreateSubKey(RegkeyBacklight);
 			backlightKey.SetValue(RegkeyACBacklightTimeout, ACBacklightTimeout, RegistryValueKind.DWord);
 			backlightKey.SetValue(RegkeyBattBacklightTimeout, BattBacklightTimeout, RegistryValueKind.DWord);
 			backlightKey.Close();
